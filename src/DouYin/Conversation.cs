@@ -6,11 +6,9 @@
  * written by one send is seen by the next.
  */
 using DouYin.Model;
-using 抖帮手.Library;
 using 抖帮手.Model.Shop.Message;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Sunny.UI.Demo.Model;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

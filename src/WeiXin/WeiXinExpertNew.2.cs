@@ -98,6 +98,8 @@ namespace Sunny.UI.Demo.WeiXin
         /// Public and mutable, starting at 200, so other code can change the invitation cap.
         /// </summary>
         public static int InviteCount = 200;
+        public static readonly string ProductUrl = $"https://store.weixin.qq.com/shop-faas/mmchannelstradeleague/finderSquare/cgi/getPromotionProductList?token=&lang=zh_CN";
+        public static readonly string InviteUrl = $"https://store.weixin.qq.com/shop-faas/mmchannelstradeleague/finderSquare/cgi/inviteFinderPromotion?token=&lang=zh_CN";
         #endregion 
 
         #region 获取优选推广数

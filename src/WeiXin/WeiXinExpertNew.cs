@@ -25,7 +25,6 @@ namespace Sunny.UI.Demo.WeiXin
     using NPOI.SS.UserModel;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using QRCoder;
     using System;
     using System.CodeDom.Compiler;
     using System.Collections.Generic;
@@ -40,6 +39,39 @@ namespace Sunny.UI.Demo.WeiXin
 
     public partial class WeiXinExpertNew : UIPage
     {
+        /// <summary>
+        /// True while GetAll runs a search; BatchBtn_Click refuses to start meanwhile.
+        /// </summary>
+        private bool isStart = false;
+        /// <summary>
+        /// Set by StopBtn_Click; GetAll checks it before each page.
+        /// </summary>
+        private bool isStop = false;
+        private bool headCkBoxIsChecked = false;
+        /// <summary>
+        /// The invite log of the current batch, shown by the invite log window.
+        /// </summary>
+        private string result = "";
+        /// <summary>
+        /// The contact that invitations give, set through the contact dialog.
+        /// </summary>
+        private WeiXinContactModel ContactModel = null;
+
+        public WeiXinExpertNew()
+        {
+            this.InitializeComponent();
+            this.type_cbx.DisplayMember = "Name";
+            this.type_cbx.ValueMember = "Id";
+            this.type_cbx.DataSource = new List<CbxItem>()
+            {
+                new CbxItem() { Id = "1", Name = "直播达人" },
+                new CbxItem() { Id = "2", Name = "短视频达人" },
+                new CbxItem() { Id = "3", Name = "图文达人" },
+            };
+            this.cate_tree.Nodes.AddRange(WeiXinExpertNew.Cates.ToArray());
+            this.Load += (sender, e) => this.GetContact();
+        }
+
         /// <summary>
         /// Loads the server's remaining daily invite quota into the static InviteCount, which
         /// BatchBtn_Click checks before starting and lowers after each success. A response whose
@@ -119,8 +151,9 @@ namespace Sunny.UI.Demo.WeiXin
                 WeiXinExpertNew.IsAutoInvite = true;
                 this.StopInvite.Enabled = true;
                 this.result = "";
-                // The task is started without being awaited, so the click handler returns at once
-                // while the loop runs on a pool thread.
+                // The click handler returns to the message loop at the await below while the loop
+                // runs on a pool thread; a stop or the quota ending the loop comes back to the
+                // catch block as an exception.
                 Task t = Task.Run(async () =>
                 {
                     foreach (DataGridViewRow row in this.uiDataGridView1.Rows)
@@ -148,13 +181,13 @@ namespace Sunny.UI.Demo.WeiXin
                             }
                             else
                             {
-                                string uid = finder.Username;
+                                string uid = finder.finderUsername;
                                 string i = await this.Invite(uid);
                                 string ret = i;
                                 // The flag is set on the matching item in Finders, found by
-                                // Username, so the mark is still there when the grid is rebound to
+                                // finderUsername, so the mark is still there when the grid is rebound to
                                 // Finders at the end.
-                                Finder model = WeiXinExpertNew.Finders.Where(w => w.Username == uid).FirstOrDefault();
+                                Finder model = WeiXinExpertNew.Finders.Where(w => w.finderUsername == uid).FirstOrDefault();
                                 // A reply containing this server text also marks the creator as
                                 // handled, so later runs skip them, but it still goes through the
                                 // failure branch below.
@@ -178,14 +211,15 @@ namespace Sunny.UI.Demo.WeiXin
                                 else
                                 {
                                     model.addCompare = true;
+                                    // The quota is lowered here, before the check below reads
+                                    // it, and the UI callback shows it in the label; for example,
+                                    // 3 remaining becomes 2 after one success.
+                                    int inviteCount = --WeiXinExpertNew.InviteCount;
                                     this.BeginInvoke(new MethodInvoker(() =>
                                     {
                                         //今日剩余邀约可用次数
                                         result += InviteTips.Text = $"{model.finderNickname} 邀约成功。" + "\r\n";
-                                        // The quota is lowered inside the UI callback, together
-                                        // with its label; for example, 3 remaining becomes 2 after
-                                        // one success.
-                                        this.InviteTimesLbl.Text = "今日剩余邀约可用次数{" + (--WeiXinExpertNew.InviteCount) + "}";
+                                        this.InviteTimesLbl.Text = "今日剩余邀约可用次数{" + inviteCount + "}";
                                         AddResultEvent?.Invoke(this.InviteTips.Text);
                                     }));
                                     // When the count read here is zero or less, the batch ends
@@ -214,6 +248,7 @@ namespace Sunny.UI.Demo.WeiXin
 
                     }));
                 });
+                await t;
             }
             catch (Exception ex)
             {
@@ -583,11 +618,12 @@ namespace Sunny.UI.Demo.WeiXin
                         }));
 
                     }
-                    // Finders and AutoPromoters now refer to the same list. The grid is not
-                    // rebound here; StopBtn_Click and the batch actions rebind it.
+                    // Finders and AutoPromoters now refer to the same list, and the grid is
+                    // rebound to it.
                     Finders = AutoPromoters;
                     this.BeginInvoke(new MethodInvoker(() =>
                     {
+                        this.uiDataGridView1.DataSource = WeiXinExpertNew.Finders;
                         this.totalCount.Text = $"共计{Finders.Count}个达人";
                         this.totalPage.Text = $"当前第{minPage}-{maxPage}页";
                     }));
@@ -1026,6 +1062,166 @@ namespace Sunny.UI.Demo.WeiXin
 
                 }));
             }
+        }
+
+        /// <summary>
+        /// Raised with each phone-batch log line; windows opened by MobileLog_Click subscribe to
+        /// it.
+        /// </summary>
+        public event Action<string> AddMobileLogEvent;
+
+        /// <summary>
+        /// Sets the flag that BatchGetWechatAndMobile polls and re-enables its button at once.
+        /// </summary>
+        private void GetMobileStop_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                IsStopGetWechatAndMobile = true;
+                this.GetWecahtAndMobileBtn.Enabled = true;
+            }
+            catch (Exception ex)
+            {
+                ShowErrorTip(ex.Message);
+            }
+        }
+
+        private void MobileLog_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                // The window receives the phone log so far, then further lines through the event.
+                SendLog send = new SendLog(MobileLogResult);
+                AddMobileLogEvent += send.AddExpertorResult;
+                send.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                ShowErrorTip(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The category condition of a search: the ids of the ticked category nodes; none ticked
+        /// means every category.
+        /// </summary>
+        private JObject SearchCondition()
+        {
+            return new JObject()
+            {
+                ["categoryIds"] = new JArray(WeiXinExpertNew.Cates.Where(w => w.Checked).Select(w => w.Name)),
+            };
+        }
+
+        /// <summary>
+        /// Asks Url for one page of the square's creators of this type and condition; pageIndex
+        /// starts at 0. The answer's total sets Total and TotalPage. A failed request, or an answer
+        /// whose code is not 0, gives a result that is not successful, with the message.
+        /// </summary>
+        private async Task<Result<List<Finder>>> GetExpertors(int pageSize, int pageIndex, int type, JObject condition)
+        {
+            try
+            {
+                JObject body = new JObject()
+                {
+                    ["pageSize"] = pageSize,
+                    ["pageIndex"] = pageIndex,
+                    ["type"] = type,
+                    ["condition"] = condition,
+                };
+                JObject res = JObject.Parse(await WeiXinHttp.PostAsyn(WeiXinExpertNew.Url, body.ToString(), true, true));
+                if (res["code"].ToString() != "0")
+                {
+                    return new Result<List<Finder>>() { IsSuccess = false, Msg = res["msg"].ToString() };
+                }
+                WeiXinExpertNew.Total = Convert.ToInt32(res["total"].ToString());
+                WeiXinExpertNew.TotalPage = (WeiXinExpertNew.Total + pageSize - 1) / pageSize;
+                return new Result<List<Finder>>() { IsSuccess = true, Msg = res["msg"].ToString(), Data = res["list"].ToObject<List<Finder>>() };
+            }
+            catch (Exception ex)
+            {
+                return new Result<List<Finder>>() { IsSuccess = false, Msg = ex.Message };
+            }
+        }
+
+        /// <summary>
+        /// Invites the creator to promote the chosen products, giving the contact. Returns "ok" on
+        /// success, else the server's msg or the error of the request.
+        /// </summary>
+        private async Task<string> Invite(string uid)
+        {
+            try
+            {
+                JObject body = new JObject()
+                {
+                    ["finderUsername"] = uid,
+                    ["productIds"] = new JArray(WeiXinExpertNew.PromotionModels.Select(w => w.productId)),
+                    ["contactName"] = this.ContactModel.contactName,
+                    ["contactPhone"] = this.ContactModel.contactPhone,
+                };
+                JObject res = JObject.Parse(await WeiXinHttp.PostAsyn(WeiXinExpertNew.InviteUrl, body.ToString(), true, true));
+                return res["code"].ToString() == "0" ? "ok" : res["msg"].ToString();
+            }
+            catch (Exception ex)
+            {
+                return ex.Message;
+            }
+        }
+
+        /// <summary>
+        /// Loads the shop's products from ProductUrl into the product chooser; confirming it puts
+        /// the ticked products into PromotionModels.
+        /// </summary>
+        private async void ShowPromotion()
+        {
+            try
+            {
+                JObject res = JObject.Parse(await WeiXinHttp.GetAsyn(WeiXinExpertNew.ProductUrl, true, true));
+                if (res["code"].ToString() != "0")
+                {
+                    throw new Exception(res["msg"].ToString());
+                }
+                ChoosePromotion frm = new ChoosePromotion(res["list"].ToObject<List<WeiXinPromotionModel>>());
+                if (frm.ShowDialog() == DialogResult.OK)
+                {
+                    WeiXinExpertNew.PromotionModels = frm.CheckedPromotions;
+                }
+            }
+            catch (Exception ex)
+            {
+                ShowErrorTip(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Asks MobileUrl for the creator's contact and, on success, fills the creator's WeChat ID
+        /// and phone. Each outcome is logged; a failure carries the server's msg.
+        /// </summary>
+        private async Task<Result<Finder>> GetWeChatAndMobile(Finder finder)
+        {
+            Result<Finder> ret = new Result<Finder>() { IsSuccess = false, Data = finder };
+            try
+            {
+                JObject res = JObject.Parse(await WeiXinHttp.GetAsyn(WeiXinExpertNew.MobileUrl + "finderUsername=" + HttpUtility.UrlEncode(finder.finderUsername), true, true));
+                ret.Msg = res["msg"].ToString();
+                if (res["code"].ToString() == "0")
+                {
+                    finder.wechat = res["wechat"].ToString();
+                    finder.mobile = res["mobile"].ToString();
+                    ret.IsSuccess = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                ret.Msg = ex.Message;
+            }
+            string line = ret.IsSuccess ? $"达人{finder.finderNickname}微信：{finder.wechat}，手机号：{finder.mobile}。" : $"达人{finder.finderNickname}{ret.Msg}。";
+            this.BeginInvoke(new MethodInvoker(() =>
+            {
+                MobileLogResult += this.GetMobileTips.Text = line + "\r\n";
+                AddMobileLogEvent?.Invoke(this.GetMobileTips.Text);
+            }));
+            return ret;
         }
 
     }
