@@ -62,6 +62,11 @@ namespace Sunny.UI.Demo.WeiXin
                 this.uiDataGridView1.Columns.Add(new DataGridViewTextBoxColumn() { Name = column[0], DataPropertyName = column[0], HeaderText = column[1], ReadOnly = true });
             }
             this.uiDataGridView1.CellClick += new DataGridViewCellEventHandler(this.uiDataGridView1_CellClick);
+            // Mono raises no CellClick for a click on a column header, only ColumnHeaderMouseClick.
+            if (System.Type.GetType("Mono.Runtime") != null)
+            {
+                this.uiDataGridView1.ColumnHeaderMouseClick += (sender, e) => this.uiDataGridView1_CellClick(sender, new DataGridViewCellEventArgs(e.ColumnIndex, e.RowIndex));
+            }
             //
             // toolbar: search, invite, collect, phone and export, each group on its own line
             //

@@ -724,7 +724,7 @@ namespace Sunny.UI.Demo.WeiXin
                 //打开一个默认的指定路经
                 sfd.InitialDirectory = Application.StartupPath;//默认值是MyDocument
                                                                 //保存文件的格式
-                sfd.Filter = "Excel文件|*.xlsx";
+                sfd.Filter = "Excel文件|*.xls";
                 //判断用户是否点了“保存”按钮
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {
@@ -806,7 +806,7 @@ namespace Sunny.UI.Demo.WeiXin
                 //打开一个默认的指定路经
                 sfd.InitialDirectory = Application.StartupPath;//默认值是MyDocument
                                                                 //保存文件的格式
-                sfd.Filter = "Excel文件|*.xlsx";
+                sfd.Filter = "Excel文件|*.xls";
                 //判断用户是否点了“保存”按钮
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {
