@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using 启动程序.Service.WeiXin;
-using 启动程序.Utils;
 
 namespace Sunny.UI.Demo.Tests
 {
@@ -19,8 +18,7 @@ namespace Sunny.UI.Demo.Tests
         {
             this.page = page;
             page.NewServer();
-            UserConfig.ExpireTime = DateTime.Now.AddDays(1);
-            BindShops.IsBindShop = true;
+            page.SetLicence();
         }
 
         /// <summary>

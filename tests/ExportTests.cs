@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using 启动程序.Model.WeiXin;
-using 启动程序.Utils;
 
 namespace Sunny.UI.Demo.Tests
 {
@@ -21,7 +20,7 @@ namespace Sunny.UI.Demo.Tests
         {
             this.page = page;
             page.NewServer();
-            UserConfig.ExpireTime = DateTime.Now.AddDays(1);
+            page.SetLicence();
         }
 
         private string Export(string button, string extension)

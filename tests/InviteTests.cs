@@ -19,8 +19,7 @@ namespace Sunny.UI.Demo.Tests
         {
             this.page = page;
             page.NewServer();
-            UserConfig.ExpireTime = DateTime.Now.AddDays(1);
-            BindShops.IsBindShop = true;
+            page.SetLicence();
             page.Ui(() => page.Find<UIIntegerUpDown>("InviteJG").Value = 0);
         }
 

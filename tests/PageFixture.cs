@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using WeiXinServer;
+using 启动程序.Utils;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -54,6 +55,15 @@ namespace Sunny.UI.Demo.Tests
             this.Server = new Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json"));
             this.Server.Start(port);
             WeiXinHttp.Server = $"http://127.0.0.1:{port}";
+        }
+
+        /// <summary>
+        /// Sets the licence as an activation and a shop binding would, so the test begins behind it.
+        /// </summary>
+        public void SetLicence()
+        {
+            UserConfig.ExpireTime = DateTime.Now.AddDays(1);
+            BindShops.IsBindShop = true;
         }
 
         public T Ui<T>(Func<T> func)
