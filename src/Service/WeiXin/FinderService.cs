@@ -15,6 +15,7 @@ namespace 启动程序.Service.WeiXin
     {
         private static readonly string ConnectionString = "Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "finder.db") + ";Pooling=False";
         private static readonly PropertyInfo[] Columns = typeof(FinderData).GetProperties();
+        private static readonly string ColumnNames = string.Join(", ", Columns.Select(c => c.Name));
 
         static FinderService()
         {
@@ -26,7 +27,7 @@ namespace 启动程序.Service.WeiXin
             SqliteConnection conn = new SqliteConnection(ConnectionString);
             conn.Open();
             SqliteCommand cmd = conn.CreateCommand();
-            cmd.CommandText = $"CREATE TABLE IF NOT EXISTS FinderData ({string.Join(", ", Columns.Select(c => c.Name))}, PRIMARY KEY (openfinderid))";
+            cmd.CommandText = $"CREATE TABLE IF NOT EXISTS FinderData ({ColumnNames}, PRIMARY KEY (openfinderid))";
             cmd.ExecuteNonQuery();
             return conn;
         }
@@ -65,7 +66,7 @@ namespace 启动程序.Service.WeiXin
             using (SqliteConnection conn = this.Open())
             {
                 SqliteCommand cmd = conn.CreateCommand();
-                cmd.CommandText = $"INSERT INTO FinderData ({string.Join(", ", Columns.Select(c => c.Name))}) VALUES ({string.Join(", ", Columns.Select(c => "$" + c.Name))})";
+                cmd.CommandText = $"INSERT INTO FinderData ({ColumnNames}) VALUES ({string.Join(", ", Columns.Select(c => "$" + c.Name))})";
                 foreach (PropertyInfo c in Columns)
                 {
                     cmd.Parameters.AddWithValue("$" + c.Name, c.GetValue(row) ?? DBNull.Value);
