@@ -123,11 +123,6 @@ namespace Sunny.UI.Demo.Tests
             });
         }
 
-        public string Tip()
-        {
-            return this.Text("tip");
-        }
-
         /// <summary>
         /// Clicks with the tip cleared and waits for the tip to say the message.
         /// </summary>

@@ -51,7 +51,7 @@ namespace Sunny.UI.Demo.Tests
             this.page.WaitFor(() => this.page.Text("totalCount").StartsWith("共计"), "the search");
 
             Assert.Equal(new[] { "林小美", "厨房里的老张", "小鱼美妆", "宝妈小雅", "书香小筑" }, this.page.Nicknames());
-            Assert.NotEqual("", this.page.Tip());
+            Assert.NotEqual("", this.page.Text("tip"));
         }
 
         [Fact]
