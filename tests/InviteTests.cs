@@ -3,6 +3,7 @@ using Sunny.UI.Demo.WeiXin;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using 启动程序.Model.WeiXin;
@@ -47,6 +48,7 @@ namespace Sunny.UI.Demo.Tests
             this.page.Click("OkBtn", chooser);
             this.page.WaitFor(() => WeiXinExpertNew.PromotionModels.Count == 1, "the product");
 
+            this.page.Ui(() => this.page.Find<Label>("InviteTips").Text = "");
             this.page.Click("BatchBtn");
             this.page.WaitFor(() => this.page.Text("InviteTips").StartsWith("邀约完成"), "the batch");
 
@@ -108,6 +110,24 @@ namespace Sunny.UI.Demo.Tests
             Assert.Single(this.page.Server.Invitations);
             Assert.Equal(0, WeiXinExpertNew.InviteCount);
             Assert.False(this.page.Ui(() => this.page.Find<Button>("StopInvite").Enabled));
+        }
+
+        [Fact]
+        public void NewListBeforeTheGridIsRebound_StillInvitesTheGridsCreators()
+        {
+            this.page.Search("1", new[] { "6033" });
+            this.SetContact("王经理");
+            WeiXinExpertNew.PromotionModels = new List<WeiXinPromotionModel>() { new WeiXinPromotionModel() { productId = "10001" } };
+            WeiXinExpertNew.InviteCount = 5;
+            this.page.Tick("林小美");
+            typeof(WeiXinExpertNew).GetField("Finders", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<Finder>());
+
+            this.page.Ui(() => this.page.Find<Label>("InviteTips").Text = this.page.Find<Label>("tip").Text = "");
+            this.page.Click("BatchBtn");
+            this.page.WaitFor(() => this.page.Text("InviteTips").StartsWith("邀约完成") || this.page.Text("tip") != "", "the batch");
+
+            Assert.Equal("", this.page.Text("tip"));
+            Assert.Single(this.page.Server.Invitations);
         }
     }
 }

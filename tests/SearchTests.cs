@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -52,6 +53,21 @@ namespace Sunny.UI.Demo.Tests
 
             Assert.Equal(new[] { "林小美", "厨房里的老张", "小鱼美妆", "宝妈小雅", "书香小筑" }, this.page.Nicknames());
             Assert.NotEqual("", this.page.Text("tip"));
+        }
+
+        [Fact]
+        public void SecondClick_LeavesTheRunningSearchBlockingInvites()
+        {
+            this.page.SetLicence();
+            WeiXinExpertNew.InviteCount = 5;
+            this.page.StartSearch("2", new string[0], 1, 3);
+            this.page.WaitFor(() => this.page.Text("totalCount").StartsWith("当前已获取"), "the first page");
+
+            this.page.Click("SearchAll");
+            Thread.Sleep(300);
+
+            this.page.ClickForTip("BatchBtn", "正执行批量操作，请稍后");
+            this.page.WaitFor(() => this.page.Text("totalCount").StartsWith("共计"), "the search");
         }
 
         [Fact]

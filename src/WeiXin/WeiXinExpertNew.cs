@@ -186,8 +186,8 @@ namespace Sunny.UI.Demo.WeiXin
                                 string ret = i;
                                 // The flag is set on the matching item in Finders, found by
                                 // finderUsername, so the mark is still there when the grid is rebound to
-                                // Finders at the end.
-                                Finder model = WeiXinExpertNew.Finders.Where(w => w.finderUsername == uid).FirstOrDefault();
+                                // Finders at the end; a creator missing from Finders is marked on the row.
+                                Finder model = WeiXinExpertNew.Finders.Where(w => w.finderUsername == uid).FirstOrDefault() ?? finder;
                                 // A reply containing this server text also marks the creator as
                                 // handled, so later runs skip them, but it still goes through the
                                 // failure branch below.
@@ -561,14 +561,18 @@ namespace Sunny.UI.Demo.WeiXin
 
         /// <summary>
         /// Fetches pages minPage to maxPage inclusive into AutoPromoters, then publishes them as
-        /// Finders. isStart is toggled rather than set: a call that arrives while another search
-        /// runs flips it back to false and fetches nothing, and its finally block leaves it false.
+        /// Finders. A call that arrives while another search runs returns at once and leaves that
+        /// search's isStart in place.
         /// </summary>
         async void GetAll(int type, int minPage, int maxPage, JObject condition = null)
         {
+            if (this.isStart)
+            {
+                return;
+            }
             try
             {
-                this.isStart = !this.isStart;
+                this.isStart = true;
                 this.isStop = false;
                 this.BeginInvoke(new MethodInvoker(() =>
                 {
@@ -692,6 +696,7 @@ namespace Sunny.UI.Demo.WeiXin
                         }
                     });
                     task.Start();
+                    await task;
                 }
             }
             catch (Exception ex)
@@ -775,6 +780,7 @@ namespace Sunny.UI.Demo.WeiXin
                         }
                     });
                     task.Start();
+                    await task;
                 }
             }
             catch (Exception ex)
@@ -849,6 +855,7 @@ namespace Sunny.UI.Demo.WeiXin
                         }
                     });
                     task.Start();
+                    await task;
                 }
             }
             catch (Exception ex)
@@ -871,6 +878,7 @@ namespace Sunny.UI.Demo.WeiXin
                 SendLog send = new SendLog(ContactLogResult);
                 AddContactLogEvent += send.AddExpertorResult;
                 send.ShowDialog();
+                AddContactLogEvent -= send.AddExpertorResult;
             }
             catch (Exception ex)
             {
@@ -904,6 +912,7 @@ namespace Sunny.UI.Demo.WeiXin
                 Result addinviteresult = new Result(result);
                 AddResultEvent += addinviteresult.AddExpertorResult;
                 addinviteresult.ShowDialog();
+                AddResultEvent -= addinviteresult.AddExpertorResult;
             }
             catch (Exception ex)
             {
@@ -1094,6 +1103,7 @@ namespace Sunny.UI.Demo.WeiXin
                 SendLog send = new SendLog(MobileLogResult);
                 AddMobileLogEvent += send.AddExpertorResult;
                 send.ShowDialog();
+                AddMobileLogEvent -= send.AddExpertorResult;
             }
             catch (Exception ex)
             {
