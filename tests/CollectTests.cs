@@ -72,7 +72,7 @@ namespace Sunny.UI.Demo.Tests
             this.page.Search("1", new string[0]);
             this.page.Tick(this.page.Nicknames());
 
-            string text = this.RunBatch("GetWecahtAndMobileBtn", "GetMobileTips", "本日号码查看次数已用完。", "MobileLog", "获取手机微信结束");
+            string text = this.RunBatch("GetWechatAndMobileBtn", "GetMobileTips", "本日号码查看次数已用完。", "MobileLog", "获取手机微信结束");
 
             string[][] contacts = this.page.Ui(() => this.page.Grid.Rows.Cast<DataGridViewRow>().Take(4).Select(r => new[] { (string)r.Cells["wechat"].Value, (string)r.Cells["mobile"].Value }).ToArray());
             Assert.Equal(new[] { new[] { "wx_finder01", "13800000001" }, new[] { "wx_finder02", "13800000002" }, new[] { "wx_finder04", "13800000004" }, new string[] { null, null } }, contacts);
@@ -86,7 +86,7 @@ namespace Sunny.UI.Demo.Tests
             this.page.Search("1", new[] { "1972", "6153" });
             this.page.Tick("数码阿伟", "宝妈小雅");
 
-            string text = this.RunBatch("GetWecahtAndMobileBtn", "GetMobileTips", "达人宝妈小雅微信：wx_finder08，手机号：13800000008。", "MobileLog", "获取手机微信结束");
+            string text = this.RunBatch("GetWechatAndMobileBtn", "GetMobileTips", "达人宝妈小雅微信：wx_finder08，手机号：13800000008。", "MobileLog", "获取手机微信结束");
 
             Assert.Contains("达人数码阿伟该达人未留联系方式。", text);
         }
@@ -97,7 +97,7 @@ namespace Sunny.UI.Demo.Tests
             this.page.Search("3", new[] { "6033" });
 
             this.page.ClickForTip("GetWechat", "请先查询达人数据");
-            this.page.ClickForTip("GetWecahtAndMobileBtn", "请先查询达人数据");
+            this.page.ClickForTip("GetWechatAndMobileBtn", "请先查询达人数据");
             this.page.ClickForTip("JSONBtn", "暂无数据");
             this.page.ClickForTip("ExportBtn", "暂无数据");
         }

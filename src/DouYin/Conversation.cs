@@ -27,7 +27,7 @@ namespace Sunny.UI.Demo.DouYin
         private static readonly string TokenUrl = "https://darenim.jinritemai.com/chat/api/backstage/conversation/get_link_info?PIGEON_BIZ_TYPE=5";
 
         /// <summary>
-        /// Holds a token and a pigeon_sign, which are the values the ClientConnecOrigntUrl template
+        /// Holds a token and a pigeon_sign, which are the values the ClientConnectUrl template
         /// takes in its first and sixth placeholders.
         /// </summary>
         private class ConversationToken
@@ -44,7 +44,7 @@ namespace Sunny.UI.Demo.DouYin
         /// A format template with six placeholders filled in order: token, aid, fpid, device_id,
         /// access_key, pigeon_sign. It has no scheme prefix.
         /// </summary>
-        private static string ClientConnecOrigntUrl = "ws.jinritemai.com/ws/v2?token={0}&aid={1}&fpid={2}&device_id={3}&access_key={4}&device_platform=web&version_code=10000&x-use-ppe=1&x-tt-env=prod&PIGEON_BIZ_TYPE=5&pigeon_source=web&pigeon_sign={5}";
+        private static string ClientConnectUrl = "ws.jinritemai.com/ws/v2?token={0}&aid={1}&fpid={2}&device_id={3}&access_key={4}&device_platform=web&version_code=10000&x-use-ppe=1&x-tt-env=prod&PIGEON_BIZ_TYPE=5&pigeon_source=web&pigeon_sign={5}";
         private static readonly string UserInfoUrl = "https://darenim.jinritemai.com/chat/api/backstage/getUserInfo?PIGEON_BIZ_TYPE=5";
 
         /// <summary>
@@ -111,15 +111,15 @@ namespace Sunny.UI.Demo.DouYin
         private static 抖帮手.Model.Images.ImageConfig imageConfig = new 抖帮手.Model.Images.ImageConfig();
 
         /// <summary>
-        /// FileName, FileCRX32 and commitUpload hold the state of one upload. The ...Two fields
+        /// FileName, FileCrc32 and commitUpload hold the state of one upload. The ...Two fields
         /// below are a second, separate set, so two files can be tracked at once.
         /// </summary>
         private static string FileName = "";
-        private static string FileCRX32 = "";
+        private static string FileCrc32 = "";
         private static 抖帮手.Model.Images.CommitUploadInnerModel commitUpload = new 抖帮手.Model.Images.CommitUploadInnerModel();
 
         private static string FileNameTwo = "";
-        private static string FileCRX32Two = "";
+        private static string FileCrc32Two = "";
         private static 抖帮手.Model.Images.CommitUploadInnerModel commitUploadTwo = new 抖帮手.Model.Images.CommitUploadInnerModel();
         private static readonly string getAwemeUploadImageConfigUrl = "https://darenim.jinritemai.com/chat/api/backstage/getAwemeUploadImageConfig?PIGEON_BIZ_TYPE=5";
         /// <summary>

@@ -27,7 +27,7 @@ namespace Sunny.UI.Demo.WeiXin
             this.GetContactStop = new Button() { Name = "GetContactStop", Text = "停止采集", AutoSize = true };
             this.ContactLog = new Button() { Name = "ContactLog", Text = "采集日志", AutoSize = true };
             this.getwechatlbl = new Label() { Name = "getwechatlbl", AutoSize = true };
-            this.GetWecahtAndMobileBtn = new Button() { Name = "GetWecahtAndMobileBtn", Text = "获取微信手机号", AutoSize = true };
+            this.GetWechatAndMobileBtn = new Button() { Name = "GetWechatAndMobileBtn", Text = "获取微信手机号", AutoSize = true };
             this.GetMobileStop = new Button() { Name = "GetMobileStop", Text = "停止获取微信手机号", AutoSize = true };
             this.MobileLog = new Button() { Name = "MobileLog", Text = "微信手机号日志", AutoSize = true };
             this.GetMobileTips = new Label() { Name = "GetMobileTips", AutoSize = true };
@@ -76,7 +76,7 @@ namespace Sunny.UI.Demo.WeiXin
             toolbar.SetFlowBreak(this.InviteTips, true);
             toolbar.Controls.AddRange(new Control[] { this.GetWechat, this.GetContactStop, this.ContactLog, this.getwechatlbl });
             toolbar.SetFlowBreak(this.getwechatlbl, true);
-            toolbar.Controls.AddRange(new Control[] { this.GetWecahtAndMobileBtn, this.GetMobileStop, this.MobileLog, this.GetMobileTips });
+            toolbar.Controls.AddRange(new Control[] { this.GetWechatAndMobileBtn, this.GetMobileStop, this.MobileLog, this.GetMobileTips });
             toolbar.SetFlowBreak(this.GetMobileTips, true);
             toolbar.Controls.AddRange(new Control[] { this.JSONBtn, this.AllExportBtn, this.ExportBtn });
             this.SearchAll.Click += new System.EventHandler(this.SearchAll_Click);
@@ -91,7 +91,7 @@ namespace Sunny.UI.Demo.WeiXin
             this.GetWechat.Click += new System.EventHandler(this.GetWechat_Click);
             this.GetContactStop.Click += new System.EventHandler(this.GetContactStop_Click);
             this.ContactLog.Click += new System.EventHandler(this.ContactLog_Click);
-            this.GetWecahtAndMobileBtn.Click += new System.EventHandler(this.GetWecahtAndMobileBtn_Click);
+            this.GetWechatAndMobileBtn.Click += new System.EventHandler(this.GetWechatAndMobileBtn_Click);
             this.GetMobileStop.Click += new System.EventHandler(this.GetMobileStop_Click);
             this.MobileLog.Click += new System.EventHandler(this.MobileLog_Click);
             this.JSONBtn.Click += new System.EventHandler(this.JSONBtn_Click);
@@ -128,7 +128,7 @@ namespace Sunny.UI.Demo.WeiXin
         private Button GetContactStop;
         private Button ContactLog;
         private Label getwechatlbl;
-        private Button GetWecahtAndMobileBtn;
+        private Button GetWechatAndMobileBtn;
         private Button GetMobileStop;
         private Button MobileLog;
         private Label GetMobileTips;

@@ -83,7 +83,7 @@ namespace Sunny.UI.Demo.WeiXin
             try
             {
                 string getUrl = string.Format(WeiXinExpertNew.ContactUrl);
-                string data = await WeiXinHttp.GetAsyn(getUrl, true, true);
+                string data = await WeiXinHttp.GetAsync(getUrl, true, true);
 
                 JObject res = JObject.Parse(data);
                 if (res["code"].ToString() != "0")
@@ -757,7 +757,7 @@ namespace Sunny.UI.Demo.WeiXin
                         for (int i = 0; i < WeiXinExpertNew.AutoPromoters.Count; i++)
                         {
                             // Data starts under the header row, so item i goes to sheet row i + 1.
-                            IRow row00 = sheet.CreateRow(i + 1);
+                            IRow row = sheet.CreateRow(i + 1);
                             for (int j = 0; j < this.uiDataGridView1.ColumnCount; j++)
                             {
                                 if (j < 2)
@@ -767,7 +767,7 @@ namespace Sunny.UI.Demo.WeiXin
                                 // Each cell's text comes from GetValue with the grid column's
                                 // Name; a null result is written as an empty string.
                                 string value = WeiXinExpertNew.AutoPromoters[i].GetValue(this.uiDataGridView1.Columns[j].Name) != null ? WeiXinExpertNew.AutoPromoters[i].GetValue(this.uiDataGridView1.Columns[j].Name).ToString() : "";
-                                row00.CreateCell(j).SetCellValue(value);
+                                row.CreateCell(j).SetCellValue(value);
                             }
                         }
                         //写
@@ -836,7 +836,7 @@ namespace Sunny.UI.Demo.WeiXin
                         }
                         for (int i = 0; i < WeiXinExpertNew.Finders.Count; i++)
                         {
-                            IRow row00 = sheet.CreateRow(i + 1);
+                            IRow row = sheet.CreateRow(i + 1);
                             for (int j = 0; j < this.uiDataGridView1.ColumnCount; j++)
                             {
                                 if (j < 2)
@@ -844,7 +844,7 @@ namespace Sunny.UI.Demo.WeiXin
                                     continue;
                                 }
                                 string value = WeiXinExpertNew.Finders[i].GetValue(this.uiDataGridView1.Columns[j].Name) != null ? WeiXinExpertNew.Finders[i].GetValue(this.uiDataGridView1.Columns[j].Name).ToString() : "";
-                                row00.CreateCell(j).SetCellValue(value);
+                                row.CreateCell(j).SetCellValue(value);
                             }
                         }
                         //写
@@ -969,7 +969,7 @@ namespace Sunny.UI.Demo.WeiXin
         /// Resets the static stop flag, then starts BatchGetWechatAndMobile; as that method is
         /// async void, the await ends at its first pending await.
         /// </summary>
-        private async void GetWecahtAndMobileBtn_Click(object sender, EventArgs e)
+        private async void GetWechatAndMobileBtn_Click(object sender, EventArgs e)
         {
             try
             {
@@ -1001,7 +1001,7 @@ namespace Sunny.UI.Demo.WeiXin
                 }
                 this.BeginInvoke(new MethodInvoker(() =>
                 {
-                    this.GetWecahtAndMobileBtn.Enabled = false;
+                    this.GetWechatAndMobileBtn.Enabled = false;
                 }));
                 if (WeiXinExpertNew.Finders.Count <= 0)
                 {
@@ -1030,10 +1030,10 @@ namespace Sunny.UI.Demo.WeiXin
                         Finder finder = row.DataBoundItem as Finder;
                         // A failed result is ignored unless its message reports the daily
                         // phone-view quota as used up, which ends the loop.
-                        var WecahtAndMobileRes = await GetWeChatAndMobile(finder);
-                        if (!WecahtAndMobileRes.IsSuccess)
+                        var WechatAndMobileRes = await GetWeChatAndMobile(finder);
+                        if (!WechatAndMobileRes.IsSuccess)
                         {
-                            if (WecahtAndMobileRes.Msg.Contains("本日号码查看次数已用完"))
+                            if (WechatAndMobileRes.Msg.Contains("本日号码查看次数已用完"))
                             {
                                 this.BeginInvoke(new MethodInvoker(() =>
                                 {
@@ -1067,7 +1067,7 @@ namespace Sunny.UI.Demo.WeiXin
                 this.BeginInvoke(new MethodInvoker(() =>
                 {
                     this.uiDataGridView1.Refresh();
-                    this.GetWecahtAndMobileBtn.Enabled = true;
+                    this.GetWechatAndMobileBtn.Enabled = true;
 
                 }));
             }
@@ -1087,7 +1087,7 @@ namespace Sunny.UI.Demo.WeiXin
             try
             {
                 IsStopGetWechatAndMobile = true;
-                this.GetWecahtAndMobileBtn.Enabled = true;
+                this.GetWechatAndMobileBtn.Enabled = true;
             }
             catch (Exception ex)
             {
@@ -1139,7 +1139,7 @@ namespace Sunny.UI.Demo.WeiXin
                     ["type"] = type,
                     ["condition"] = condition,
                 };
-                JObject res = JObject.Parse(await WeiXinHttp.PostAsyn(WeiXinExpertNew.Url, body.ToString(), true, true));
+                JObject res = JObject.Parse(await WeiXinHttp.PostAsync(WeiXinExpertNew.Url, body.ToString(), true, true));
                 if (res["code"].ToString() != "0")
                 {
                     return new Result<List<Finder>>() { IsSuccess = false, Msg = res["msg"].ToString() };
@@ -1169,7 +1169,7 @@ namespace Sunny.UI.Demo.WeiXin
                     ["contactName"] = this.ContactModel.contactName,
                     ["contactPhone"] = this.ContactModel.contactPhone,
                 };
-                JObject res = JObject.Parse(await WeiXinHttp.PostAsyn(WeiXinExpertNew.InviteUrl, body.ToString(), true, true));
+                JObject res = JObject.Parse(await WeiXinHttp.PostAsync(WeiXinExpertNew.InviteUrl, body.ToString(), true, true));
                 return res["code"].ToString() == "0" ? "ok" : res["msg"].ToString();
             }
             catch (Exception ex)
@@ -1186,7 +1186,7 @@ namespace Sunny.UI.Demo.WeiXin
         {
             try
             {
-                JObject res = JObject.Parse(await WeiXinHttp.GetAsyn(WeiXinExpertNew.ProductUrl, true, true));
+                JObject res = JObject.Parse(await WeiXinHttp.GetAsync(WeiXinExpertNew.ProductUrl, true, true));
                 if (res["code"].ToString() != "0")
                 {
                     throw new Exception(res["msg"].ToString());
@@ -1212,7 +1212,7 @@ namespace Sunny.UI.Demo.WeiXin
             Result<Finder> ret = new Result<Finder>() { IsSuccess = false, Data = finder };
             try
             {
-                JObject res = JObject.Parse(await WeiXinHttp.GetAsyn(WeiXinExpertNew.MobileUrl + "finderUsername=" + HttpUtility.UrlEncode(finder.finderUsername), true, true));
+                JObject res = JObject.Parse(await WeiXinHttp.GetAsync(WeiXinExpertNew.MobileUrl + "finderUsername=" + HttpUtility.UrlEncode(finder.finderUsername), true, true));
                 ret.Msg = res["msg"].ToString();
                 if (res["code"].ToString() == "0")
                 {

@@ -17,19 +17,19 @@ namespace Sunny.UI.Demo.DouYin.Http
 
         /// <param name="isAjax">sends the request as the page's own script would</param>
         /// <param name="isJson">asks for a JSON answer</param>
-        public static Task<string> GetAsyn(string url, bool isAjax, bool isJson)
+        public static Task<string> GetAsync(string url, bool isAjax, bool isJson)
         {
-            return SendAsyn(new HttpRequestMessage(HttpMethod.Get, ToServer(url)), isAjax, isJson);
+            return SendAsync(new HttpRequestMessage(HttpMethod.Get, ToServer(url)), isAjax, isJson);
         }
 
-        public static Task<string> PostAsyn(string url, string json, bool isAjax, bool isJson)
+        public static Task<string> PostAsync(string url, string json, bool isAjax, bool isJson)
         {
             HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, ToServer(url));
             request.Content = new StringContent(json, Encoding.UTF8, "application/json");
-            return SendAsyn(request, isAjax, isJson);
+            return SendAsync(request, isAjax, isJson);
         }
 
-        private static async Task<string> SendAsyn(HttpRequestMessage request, bool isAjax, bool isJson)
+        private static async Task<string> SendAsync(HttpRequestMessage request, bool isAjax, bool isJson)
         {
             if (isAjax)
             {
