@@ -82,8 +82,7 @@ namespace Sunny.UI.Demo.WeiXin
         {
             try
             {
-                string getUrl = string.Format(WeiXinExpertNew.ContactUrl);
-                string data = await WeiXinHttp.GetAsync(getUrl, true, true);
+                string data = await WeiXinHttp.GetAsync(WeiXinExpertNew.ContactUrl, true, true);
 
                 JObject res = JObject.Parse(data);
                 if (res["code"].ToString() != "0")
@@ -182,8 +181,7 @@ namespace Sunny.UI.Demo.WeiXin
                             else
                             {
                                 string uid = finder.finderUsername;
-                                string i = await this.Invite(uid);
-                                string ret = i;
+                                string ret = await this.Invite(uid);
                                 // The flag is set on the matching item in Finders, found by
                                 // finderUsername, so the mark is still there when the grid is rebound to
                                 // Finders at the end; a creator missing from Finders is marked on the row.
